@@ -34,8 +34,6 @@ public class UIManager : MonoBehaviour
 
     public void OpenUI(string _uiName, UIShowAnimation _animation = UIShowAnimation.None)
     {
-        // Only a screen that is already loaded gets the requested animation. A first load always
-        // shows with None.
         if (ui_dic.ContainsKey(_uiName))
         {
             ui_dic[_uiName].Show(_animation);
@@ -56,7 +54,7 @@ public class UIManager : MonoBehaviour
         // Drops the "(Clone)" suffix so the object name matches the UI name.
         baseUI.gameObject.name = baseUI.gameObject.name.Replace("(Clone)", string.Empty);
         ui_dic.Add(_uiName, baseUI);
-        baseUI.Show(UIShowAnimation.None);
+        baseUI.Show(_animation);
     }
 
     public T OpenUI<T>(string _uiName, UIShowAnimation _animation = UIShowAnimation.None)

@@ -123,7 +123,7 @@ public class dbTable
                 {
                     case "INTEGER": return mDr.GetInt64(index);
                     case "CHAR(1)": return mDr.GetChar(index);
-                    default: return int.Parse(mDr.GetValue(index).ToString());
+                    default: return long.Parse(mDr.GetValue(index).ToString());
                 }
             }
         }
