@@ -37,7 +37,8 @@ public class DataManager : MonoBehaviour
     {
         // Keeps the loaded lists alive across scene loads.
         DontDestroyOnLoad(this);
-
+        GameManager.Instance.GameInit();
+        LoadInitData();
     }
 
 

@@ -23,13 +23,12 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The most recently woken instance becomes the singleton. DontDestroyOnLoad keeps the loaded
-    /// screens across scene loads.
+    /// The most recently woken instance becomes the singleton. A scene load destroys it with the
+    /// screens it holds, so the next scene starts with none open.
     /// </summary>
     private void Awake()
     {
         uiManager = this;
-        DontDestroyOnLoad(this);
     }
 
     public void OpenUI(string _uiName, UIShowAnimation _animation = UIShowAnimation.None)
