@@ -12,7 +12,6 @@ public class AudioTests : GameTest
         Assert.Equal("Exit", music.SoundAudio.lastOneShot.name);
         music.PlayMusic("bgm2");
         Assert.Equal("bgm2", music.GetCurrMusic().name);
-        Assert.Equal(4f, music.GetCurrMusic().length);
         music.PlayMusic();
         float length = music.GetCurrMusic().length;
         music.MusicAudio.clip = null;

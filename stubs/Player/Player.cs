@@ -100,33 +100,40 @@ public static class Player
     private static void Press(GameObject go, string name, string argument)
     {
         int count = argument == null ? 0 : 1;
-        MethodInfo method = null;
-        MonoBehaviour target = go.GetComponents<MonoBehaviour>().FirstOrDefault(b => (method = b.GetType().GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == count)) != null);
-        if (target == null)
+        foreach (MonoBehaviour target in go.GetComponents<MonoBehaviour>())
         {
-            Console.WriteLine("no method " + name + " with " + count + " argument(s) on " + go.name);
-            return;
-        }
-        object value = null;
-        if (count == 1)
-        {
-            Type type = method.GetParameters()[0].ParameterType;
-            bool isObject = typeof(Object).IsAssignableFrom(type);
-            GameObject found = isObject ? Find(argument) : null;
-            if (isObject && found == null)
+            MethodInfo method = target.GetType().GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == count);
+            if (method != null)
             {
+                object[] values = count == 0 ? null : new[] { Argument(method.GetParameters()[0].ParameterType, argument) };
+                try
+                {
+                    if (values == null || values[0] != null)
+                    {
+                        method.Invoke(target, values);
+                    }
+                }
+                catch (TargetInvocationException e)
+                {
+                    Console.WriteLine("error: " + e.InnerException.Message);
+                }
                 return;
             }
-            value = !isObject ? Convert.ChangeType(argument, type, CultureInfo.InvariantCulture) : type == typeof(GameObject) ? found : (object)found.GetComponent(type);
         }
-        try
+        Console.WriteLine("no method " + name + " with " + count + " argument(s) on " + go.name);
+    }
+
+    /// <summary>
+    /// An object path as that object or its component of the type; otherwise a value.
+    /// </summary>
+    private static object Argument(Type type, string argument)
+    {
+        if (!typeof(Object).IsAssignableFrom(type))
         {
-            method.Invoke(target, count == 0 ? null : new[] { value });
+            return Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
         }
-        catch (TargetInvocationException e)
-        {
-            Console.WriteLine("error: " + e.InnerException.Message);
-        }
+        GameObject found = Find(argument);
+        return found == null || type == typeof(GameObject) ? found : (object)found.GetComponent(type);
     }
 
     private static GameObject Find(string path)
