@@ -42,13 +42,12 @@ public class DataTests : GameTest
         db.Execute("CREATE TABLE t (a INTEGER)");
         db.Execute(Sqlite.ToInsetSql("t", "1"));
         db.Execute(Sqlite.ToUpdateSql("t", "a=2 ", "WHERE a=1"));
-        for (int i = 0; i < 30 && !db.Select("SELECT a FROM t").Read(); i++)
+        for (int i = 0; i < 30 && !db.Select("SELECT a FROM t WHERE a=2").Read(); i++)
         {
             Thread.Sleep(100);
         }
         dbTable table = db.Select("SELECT a FROM t");
-        Assert.True(table.Read());
-        Assert.Equal(2, table.getInt32("a"));
+        Assert.True(table.Read() && table.getInt32("a") == 2 && !table.Read());
         db.Close();
     }
 
