@@ -518,12 +518,21 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.Where(go => go.transform.parent == null).ToArray())
+            DestroyRoots(true);
+            coroutines.Clear();
+            QuitRequested = false;
+        }
+
+        /// <summary>
+        /// Destroys the root objects with their children; those DontDestroyOnLoad keeps only when
+        /// keptToo is set.
+        /// </summary>
+        internal static void DestroyRoots(bool keptToo)
+        {
+            foreach (GameObject go in objects.Where(go => go.transform.parent == null && (keptToo || !go.keep)).ToArray())
             {
                 Object.Destroy(go);
             }
-            coroutines.Clear();
-            QuitRequested = false;
         }
 
         private static void Send(string message)

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI, UnityEngine.EventSystems and UnityEngine.SceneManagement,
 // written from what this project calls. Not Unity.
-using System.Linq;
 
 namespace UnityEngine.UI
 {
@@ -58,10 +57,7 @@ namespace UnityEngine.SceneManagement
         /// </summary>
         public static void LoadScene(int sceneBuildIndex)
         {
-            foreach (GameObject go in StandIn.objects.Where(go => go.transform.parent == null && !go.keep).ToArray())
-            {
-                Object.Destroy(go);
-            }
+            StandIn.DestroyRoots(false);
             StandIn.scenes[sceneBuildIndex]();
         }
     }
