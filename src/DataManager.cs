@@ -60,6 +60,7 @@ public class DataManager : MonoBehaviour
                 {
                     // Reads the database out of the Android APK asset folder with a jar:file URL.
                     WWW sourceWWW = new WWW("jar:file://" + Application.dataPath + "!/assets/" + DataBaseName);
+                    while (!sourceWWW.isDone) { }
                     System.IO.File.WriteAllBytes(DataManager._FilePath, sourceWWW.bytes);//Needed on Android
                 }
             }
