@@ -88,8 +88,9 @@ internal class Sqlite
     }
 
     /// <summary>
-    /// With isExecute false the statement is only queued and runs when OnThreadUpdate drains the
-    /// queue. A direct run swallows any SQL error.
+    /// With isExecute false on an instance with the background thread, the statement is only
+    /// queued and runs when OnThreadUpdate drains the queue; otherwise it runs now. A direct run
+    /// logs any SQL error.
     /// </summary>
     public void Execute(string sql, bool isExecute = false)
     {
@@ -97,9 +98,9 @@ internal class Sqlite
         {
             return;
         }
-        lock (this)
+        lock (m_ExecuteQueue)
         {
-            if (!isExecute)
+            if (!isExecute && m_IsThreadRuntime)
             {
                 m_ExecuteQueue.Enqueue(sql);
                 return;
@@ -114,8 +115,9 @@ internal class Sqlite
                     command = null;
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogError(e.Message + "sql 语句:{" + sql + "}");
             }
             // m_IsCopyDB is set only when nothing is still waiting in the queue.
             if (m_ExecuteQueue.Count == 0)
@@ -201,7 +203,7 @@ internal class Sqlite
                 while (m_ExecuteQueue.Count > 0)
                 {
                     sql += m_ExecuteQueue.Dequeue();
-                    if (sql[sql.Length - 1] != ';')
+                    if (sql.Length > 0 && sql[sql.Length - 1] != ';')
                     {
                         sql += ";";
                     }
@@ -221,8 +223,9 @@ internal class Sqlite
                             command = null;
                         }
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        Debug.LogError(e.Message + "sql 语句:{" + sql + "}");
                     }
                     m_IsCopyDB = true;
                 }

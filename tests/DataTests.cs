@@ -21,9 +21,9 @@ public class DataTests : GameTest
         db.Execute("CREATE TABLE t (a INTEGER, b TEXT)", true);
         db.Execute(Sqlite.ToInsetSql("t", "1", "'x'"), true);
         db.Execute("NOT SQL", true);
-        db.Execute(Sqlite.ToInsetSql("t", "2", "'queued'"));
+        db.Execute(Sqlite.ToInsetSql("t", "2", "'no writer, so now'"));
         dbTable table = db.Select("SELECT * FROM t");
-        Assert.True(table.Read() && table.getString("b") == "x" && !table.Read());
+        Assert.True(table.Read() && table.getString("b") == "x" && table.Read() && table.getString("b") == "no writer, so now" && !table.Read());
         Assert.False(db.Select("NOT SQL").Read());
         Sqlite other = Sqlite.Open(File("b.db"));
         Sqlite.Close(File("a.db"));
@@ -39,6 +39,7 @@ public class DataTests : GameTest
         SqliteConnection connection = new SqliteConnection("Data Source=" + File("q.db"));
         connection.Open();
         Sqlite db = new Sqlite(connection, File("q.db"), true);
+        db.Execute(Sqlite.ToInsetSql("t"));
         db.Execute("CREATE TABLE t (a INTEGER)");
         db.Execute(Sqlite.ToInsetSql("t", "1"));
         db.Execute(Sqlite.ToUpdateSql("t", "a=2 ", "WHERE a=1"));
