@@ -77,7 +77,7 @@ public class BaseUI : MonoBehaviour
         if (_animation == UIShowAnimation.LeftMoveToCenter)
         {
             // Only the move-in animations record origin; after any other show it keeps its
-            // previous value, initially zero, and the move-out hides tween back to it.
+            // previous value, initially zero.
             origin = Root.localPosition;
             // Screen.width is an int, so this is integer math: a width of 1080 gives x = -1620,
             // one and a half screens to the left.
@@ -151,9 +151,9 @@ public class BaseUI : MonoBehaviour
         }
         else if(_animation == UIHideAnimation.CenterMoveToLeft)
         {
-            // All four move-out variants tween Root back to the saved origin; the direction in the
-            // name does not change the target.
-            Root.DOLocalMove(origin, 1).onComplete =delegate () {
+            // Each move-out variant tweens Root one and a half screens off in the direction in its
+            // name, the reverse of the matching move-in.
+            Root.DOLocalMove(new Vector3(-Screen.width * 3 / 2, 0), 1).onComplete =delegate () {
                 if (_destroy)
                 {
                     UIManager.Instance.RemoveUI(this);
@@ -167,7 +167,7 @@ public class BaseUI : MonoBehaviour
         }
         else if (_animation == UIHideAnimation.CenterMoveToRight)
         {
-            Root.DOLocalMove(origin, 1).onComplete = delegate ()
+            Root.DOLocalMove(new Vector3(Screen.width * 3 / 2, 0), 1).onComplete = delegate ()
             {
                 if (_destroy)
                 {
@@ -182,7 +182,7 @@ public class BaseUI : MonoBehaviour
         }
         else if (_animation == UIHideAnimation.CenterMoveToTop)
         {
-            Root.DOLocalMove(origin, 1).onComplete = delegate ()
+            Root.DOLocalMove(new Vector3(0, Screen.height * 3 / 2), 1).onComplete = delegate ()
             {
                 if (_destroy)
                 {
@@ -197,7 +197,7 @@ public class BaseUI : MonoBehaviour
         }
         else if (_animation == UIHideAnimation.CenterMoveToBottom)
         {
-            Root.DOLocalMove(origin, 1).onComplete = delegate ()
+            Root.DOLocalMove(new Vector3(0, -Screen.height * 3 / 2), 1).onComplete = delegate ()
             {
                 if (_destroy)
                 {
