@@ -51,7 +51,7 @@ public class LTBezier
         int index = 0;
         while (low < high)
         {
-            index = low + ((int)((high - low) / 2f) | 0);
+            index = low + (high - low) / 2;
             if (arcLengths[index] < targetLength)
             {
                 low = index + 1;
