@@ -14,7 +14,6 @@ public class dbTable
     public dbTable(SqliteDataReader dr)
     {
         Init(dr);
-        mDr = dr;
     }
     public dbTable()
     {
@@ -45,11 +44,11 @@ public class dbTable
     /// <summary>
     /// Exact, case-sensitive match on column name; returns -1 when the column is absent.
     /// </summary>
-    private int getIndex(string table)
+    private int getIndex(string column)
     {
         for (int i = 0; i < mDr.FieldCount; i++)
         {
-            if (mDr.GetName(i).Equals(table))
+            if (mDr.GetName(i).Equals(column))
             {
                 return i;
             }
@@ -76,23 +75,23 @@ public class dbTable
         return list;
     }
 
-    public bool isTable(string table)
+    public bool isTable(string column)
     {
-        return !(getIndex(table) == -1);
+        return getIndex(column) != -1;
     }
 
     /// <summary>
     /// A missing column or NULL value gives 0 instead of an error.
     /// </summary>
-    public int getInt32(string table)
+    public int getInt32(string column)
     {
         try
         {
-            int index = getIndex(table);
+            int index = getIndex(column);
             if (index != -1 && !mDr.IsDBNull(index))
             {
-                string aa = mDr.GetDataTypeName(index);
-                switch (aa)
+                string typeName = mDr.GetDataTypeName(index);
+                switch (typeName)
                 {
                     // Dispatches on the column's declared type name. CHAR(1) yields the character
                     // code, and anything else is parsed from its text.
@@ -111,15 +110,15 @@ public class dbTable
         return 0;
     }
 
-    public long getInt64(string table)
+    public long getInt64(string column)
     {
         try
         {
-            int index = getIndex(table);
+            int index = getIndex(column);
             if (index != -1 && !mDr.IsDBNull(index))
             {
-                string aa = mDr.GetDataTypeName(index);
-                switch (aa)
+                string typeName = mDr.GetDataTypeName(index);
+                switch (typeName)
                 {
                     case "INTEGER": return mDr.GetInt64(index);
                     case "CHAR(1)": return mDr.GetChar(index);
@@ -135,14 +134,14 @@ public class dbTable
         return 0;
     }
 
-    public float getFloat(string table)
+    public float getFloat(string column)
     {
         try
         {
-            int index = getIndex(table);
+            int index = getIndex(column);
             if (index != -1 && !mDr.IsDBNull(index))
             {
-                return float.Parse(mDr[table].ToString());
+                return float.Parse(mDr[column].ToString());
             }
         }
         catch (Exception ex)
@@ -156,14 +155,14 @@ public class dbTable
     /// <summary>
     /// Missing columns and NULL values both give "", which is why callers only test IsNullOrEmpty.
     /// </summary>
-    public string getString(string table)
+    public string getString(string column)
     {
         try
         {
-            int index = getIndex(table);
+            int index = getIndex(column);
             if (index != -1 && !mDr.IsDBNull(index))
             {
-                return mDr[table].ToString();
+                return mDr[column].ToString();
             }
         }
         catch (Exception ex)
