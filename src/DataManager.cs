@@ -94,7 +94,7 @@ public class DataManager : MonoBehaviour
     void LoadAchievementData()
     {
         Sqlite mSqlite = Sqlite.Open(FilePath);
-        string mSql = string.Format("SELECT * FROM Achievement");
+        string mSql = "SELECT * FROM Achievement";
         dbTable dt = mSqlite.Select(mSql);
         if (dt != null)
         {
@@ -130,7 +130,7 @@ public class DataManager : MonoBehaviour
     void LoadBookListData()
     {
         Sqlite mSqlite = Sqlite.Open(FilePath);
-        string mSql = string.Format("SELECT * FROM BookList");
+        string mSql = "SELECT * FROM BookList";
         dbTable dt = mSqlite.Select(mSql);
         if (dt != null)
         {
@@ -172,7 +172,7 @@ public class DataManager : MonoBehaviour
     void LoadPlotData()
     {
         Sqlite mSqlite = Sqlite.Open(FilePath);
-        string mSql = string.Format("SELECT * FROM Plot");
+        string mSql = "SELECT * FROM Plot";
         dbTable dt = mSqlite.Select(mSql);
         if (dt != null)
         {
@@ -207,19 +207,19 @@ public class DataManager : MonoBehaviour
     void LoadNarratorData()
     {
         Sqlite mSqlite = Sqlite.Open(FilePath);
-        string mSql = string.Format("SELECT * FROM Narrator");
+        string mSql = "SELECT * FROM Narrator";
         dbTable dt = mSqlite.Select(mSql);
         if (dt != null)
         {
             while (dt.Read())
             {
-                NarratorModel NarratorModel = new NarratorModel();
-                NarratorModel.ID = dt.getInt32("ID");
-                NarratorModel.name = dt.getString("Name");
+                NarratorModel narratorModel = new NarratorModel();
+                narratorModel.ID = dt.getInt32("ID");
+                narratorModel.name = dt.getString("Name");
                 // TextAnchor runs from 0 (UpperLeft) to 8 (LowerRight).
-                NarratorModel.textAnchor = (TextAnchor)dt.getInt32("TextAnchor");
-                NarratorModel.isPlayer = dt.getInt32("IsPlayer")==1;
-                narratorList.Add(NarratorModel);
+                narratorModel.textAnchor = (TextAnchor)dt.getInt32("TextAnchor");
+                narratorModel.isPlayer = dt.getInt32("IsPlayer")==1;
+                narratorList.Add(narratorModel);
             }
         }
         dt.Close();
