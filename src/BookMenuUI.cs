@@ -47,22 +47,22 @@ public class BookMenuUI : BaseUI
         }
     }
 
-    private void InitBookItem(GameObject _item, BookModel _mode)
+    private void InitBookItem(GameObject _item, BookModel _model)
     {
         // A locked book with no unlock flag is destroyed and never added to goList.
-        if (_mode.needLock && PlayerPrefs.GetInt(PlayerConfig.Book + _mode.ID) == 0)
+        if (_model.needLock && PlayerPrefs.GetInt(PlayerConfig.Book + _model.ID) == 0)
         {
             Destroy(_item);
             return;
         }
         _item.SetActive(true);
-        _item.transform.Find("txtTitle").GetComponent<Text>().text = _mode.name;
+        _item.transform.Find("txtTitle").GetComponent<Text>().text = _model.name;
         // Comma-separated labels are shown with spaces: "a,b" becomes "a b".
-        _item.transform.Find("txtType").GetComponent<Text>().text = _mode.label.Replace(',', ' ');
-        _item.transform.Find("txtAuthor").GetComponent<Text>().text = "记忆所有者：" + _mode.author;
+        _item.transform.Find("txtType").GetComponent<Text>().text = _model.label.Replace(',', ' ');
+        _item.transform.Find("txtAuthor").GetComponent<Text>().text = "记忆所有者：" + _model.author;
         // The object name stores the start plot ID that OnClickBook parses back, so renaming items
         // breaks clicks.
-        _item.name = _mode.startPlotID.ToString();
+        _item.name = _model.startPlotID.ToString();
         goList.Add(_item);
     }
 
