@@ -149,7 +149,7 @@ internal class Sqlite
     /// NULL. ("t", "1", "", "'a'") gives "INSERT INTO t VALUES(1,NULL,'a');", and no values give
     /// "".
     /// </summary>
-    public static string ToInsetSql(string table, params string[] data)
+    public static string ToInsertSql(string table, params string[] data)
     {
         if (data.Length == 0)
         {

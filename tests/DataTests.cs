@@ -19,9 +19,9 @@ public class DataTests : GameTest
         Assert.Contains("找不到DB->" + File("a.db"), Overlay());
         Assert.Same(db, Sqlite.Open(File("a.db")));
         db.Execute("CREATE TABLE t (a INTEGER, b TEXT)", true);
-        db.Execute(Sqlite.ToInsetSql("t", "1", "'x'"), true);
+        db.Execute(Sqlite.ToInsertSql("t", "1", "'x'"), true);
         db.Execute("NOT SQL", true);
-        db.Execute(Sqlite.ToInsetSql("t", "2", "'no writer, so now'"));
+        db.Execute(Sqlite.ToInsertSql("t", "2", "'no writer, so now'"));
         dbTable table = db.Select("SELECT * FROM t");
         Assert.True(table.Read() && table.getString("b") == "x" && table.Read() && table.getString("b") == "no writer, so now" && !table.Read());
         Assert.False(db.Select("NOT SQL").Read());
@@ -39,9 +39,9 @@ public class DataTests : GameTest
         SqliteConnection connection = new SqliteConnection("Data Source=" + File("q.db"));
         connection.Open();
         Sqlite db = new Sqlite(connection, File("q.db"), true);
-        db.Execute(Sqlite.ToInsetSql("t"));
+        db.Execute(Sqlite.ToInsertSql("t"));
         db.Execute("CREATE TABLE t (a INTEGER)");
-        db.Execute(Sqlite.ToInsetSql("t", "1"));
+        db.Execute(Sqlite.ToInsertSql("t", "1"));
         db.Execute(Sqlite.ToUpdateSql("t", "a=2 ", "WHERE a=1"));
         for (int i = 0; i < 30 && !db.Select("SELECT a FROM t WHERE a=2").Read(); i++)
         {
@@ -55,8 +55,8 @@ public class DataTests : GameTest
     [Fact]
     public void StatementBuildersAndPasswords()
     {
-        Assert.Equal("INSERT INTO t VALUES(1,NULL,'a');", Sqlite.ToInsetSql("t", "1", "", "'a'"));
-        Assert.Equal("", Sqlite.ToInsetSql("t"));
+        Assert.Equal("INSERT INTO t VALUES(1,NULL,'a');", Sqlite.ToInsertSql("t", "1", "", "'a'"));
+        Assert.Equal("", Sqlite.ToInsertSql("t"));
         Assert.Equal("UPDATE t SET a=1,b=2 WHERE id=3;", Sqlite.ToUpdateSql("t", "a=1,", "b=2 WHERE id=3"));
         Sqlite.SqliteInstance registry = Sqlite.SqliteInstance.GetInstance();
         Assert.Equal("", registry.GetDBPassword("unknown"));
