@@ -7,10 +7,10 @@ public class AchievementModel
     public string name;
     public int bookID;
     public int count;
+    public int material;
     /// <summary>
     /// Looked up by plot ID through achievementHash and GetAchievementByPlotID.
     /// </summary>
-    public int material;
     public int plotID;
     public string description;
 }

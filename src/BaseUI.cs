@@ -123,7 +123,7 @@ public class BaseUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Hide a method
+    /// Basic method for hiding UI
     /// </summary>
     /// <param name="_destroy">Destroy after hiding it - default false</param>
     public virtual void Hide(UIHideAnimation _animation = UIHideAnimation.None, bool _destroy = false)

@@ -14,7 +14,7 @@ public class DataManager : MonoBehaviour
     public  List<NarratorModel> narratorList = new List<NarratorModel>();
     public HashSet<int> achievementHash = new HashSet<int>();
 
-    //  Loads data from the localization database
+    //  Loads data from the local database
     public static string _FilePath = "";
 
     private static DataManager instance;
@@ -43,7 +43,7 @@ public class DataManager : MonoBehaviour
 
 
     /// <summary>
-    ///  Loads data from the localization database
+    ///  Loads data from the local database
     /// </summary>
     public static string FilePath
     {
@@ -89,7 +89,7 @@ public class DataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Achievement Menu
+    /// Achievement table
     /// </summary>
     void LoadAchievementData()
     {
@@ -280,7 +280,7 @@ public class DataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Obtain achievementData by branch ID
+    /// Get achievement data by plot ID
     /// </summary>
     /// <param name="_id"></param>
     /// <returns></returns>

@@ -54,7 +54,7 @@ public class MusicManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Sound Effect Loud Volume Speaker
+    /// Sound effect AudioSource
     /// </summary>
     public AudioSource SoundAudio
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Save player save file configuration
+/// Player save (PlayerPrefs) key configuration
 /// </summary>
 public static class PlayerConfig
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// Single case
+/// Singleton base class
 /// </summary>
 public abstract class Singleton<T> where T : class
 {
