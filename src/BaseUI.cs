@@ -40,11 +40,6 @@ public class BaseUI : MonoBehaviour
     protected bool lockSortOrder = false;//Is the order of the layers fixed
 
     /// <summary>
-    /// Save the original offset of the current UI
-    /// </summary>
-    Vector2 origin = Vector3.zero;
-
-    /// <summary>
     /// When UI is called, its hierarchical order needs to be placed above the existing UI
     /// </summary>
     void SetLockSortOrder()
@@ -76,9 +71,6 @@ public class BaseUI : MonoBehaviour
         }
         if (_animation == UIShowAnimation.LeftMoveToCenter)
         {
-            // Only the move-in animations record origin; after any other show it keeps its
-            // previous value, initially zero.
-            origin = Root.localPosition;
             // Screen.width is an int, so this is integer math: a width of 1080 gives x = -1620,
             // one and a half screens to the left.
             Root.position = new Vector3(-Screen.width * 3 / 2, 0);
@@ -86,19 +78,16 @@ public class BaseUI : MonoBehaviour
         }
         else if (_animation == UIShowAnimation.RightMoveToCenter)
         {
-            origin = Root.localPosition;
             Root.position = new Vector3(Screen.width * 3 / 2, 0);
             Root.DOLocalMove(new Vector3(0, 0), 1);
         }
         else if (_animation == UIShowAnimation.TopMoveToCenter)
         {
-            origin = Root.localPosition;
             Root.position = new Vector3(0, Screen.height * 3 / 2);
             Root.DOLocalMove(new Vector3(0, 0), 1);
         }
         else if (_animation == UIShowAnimation.BottomMoveToCenter)
         {
-            origin = Root.localPosition;
             Root.position = new Vector3(0, -Screen.height * 3 / 2);
             Root.DOLocalMove(new Vector3(0, 0), 1);
         }
